@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+
+
+namespace Conference.Models
+{
+    public class HomeRepository : IHomeRepository
+    {
+        public Customer LoginValidaterepo(string name, string Password)
+        {
+            RecordsEntities context = new RecordsEntities();
+            Customer c = new Customer();
+            try
+            { c = context.Customers.First(x => x.Name.Equals(name)); return c; }
+            catch (Exception e)
+            {
+                return null;
+            }
+        }
+
+        public List<Customer> GetAllUsers()
+        {
+            RecordsEntities context = new RecordsEntities();
+            List<Customer> list = context.Customers.ToList();
+            return list;
+        }
+        public void SaveInDBrepo(Customer c)
+        {
+            try { 
+            RecordsEntities context = new RecordsEntities();
+            context.Customers.Add(c);
+            context.SaveChanges(); }
+            catch(Exception e)
+            {}
+        }
+
+
+         public void Feedbackrepo(Feedback f)
+        {
+
+            try { 
+            RecordsEntities context = new RecordsEntities();
+
+                context.Feedbacks.Add(f);
+
+            context.SaveChanges(); }
+            catch(Exception e)
+            { }
+        }
+
+    }
+}

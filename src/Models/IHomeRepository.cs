@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using System.Web;
+
+namespace Conference.Models
+{
+    public interface IHomeRepository
+    {
+        /// <summary>
+        /// Returns the matching customer for these credentials.
+        /// </summary>
+        Customer LoginValidaterepo(string name, string Password);
+        void SaveInDBrepo(Customer c);
+        void Feedbackrepo(Feedback f);
+        List<Customer> GetAllUsers();
+    }
+}
