@@ -359,7 +359,7 @@ namespace Conference.Controllers
 			if (Session["user"] != null)
 			{
 				RecordsEntities dcontext = new RecordsEntities();
-				dcontext.Entry(c).State = System.Data.EntityState.Modified;
+				dcontext.Entry(c).State = System.Data.Entity.EntityState.Modified;
 				try
 				{
 					dcontext.SaveChanges();

@@ -52,7 +52,7 @@ namespace Conference.Models
             booking.CheckOut = end;
             Hotel h = context.Hotels.First(it => it.Id == booking.RoomId);
            
-            context.Entry(h).State = System.Data.EntityState.Modified;
+            context.Entry(h).State = System.Data.Entity.EntityState.Modified;
             context.SaveChanges();
             context.Bookings.Add(booking);
             context.SaveChanges(); }
