@@ -62,6 +62,11 @@ namespace Conference.Tests
             return command.ExecuteScalar();
         }
 
+        /// <summary>Puts a hotel straight into the database; its id.</summary>
+        public static long AddHotel(string name, string location, string type, int capacity, int budget, string from = "2027-01-01", string until = "2027-12-31") =>
+            (long)Scalar("INSERT INTO Hotels (HotelName, Location, Type, Capacity, Budget, StartingAvailableDate, EndingAvailableDate) " +
+                "VALUES ($0, $1, $2, $3, $4, $5 || ' 00:00:00', $6 || ' 00:00:00') RETURNING Id", name, location, type, capacity, budget, from, until);
+
         public static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
 
         public void Dispose() => process.Kill(entireProcessTree: true);

@@ -143,7 +143,7 @@ static int count = 0;
                 C.Email = c.Email;
                 C.Password = c.Password;
                 rep.SaveInDBrepo(C);
-                Session["uname"] = c.Name;
+                Session["user"] = C;
                 if (Session.IsNewSession)
                 {
                     var CheckSessionValue = Session.SessionID;
