@@ -77,12 +77,12 @@ namespace Conference.Controllers
                     }
                     if (i == 0)
                     {
-                        file.SaveAs(Server.MapPath("~\\Filesone\\" + maxId + "." + extension));
+                        file.SaveAs(Server.MapPath("~/Filesone/" + maxId + "." + extension));
                     }
                     else
                     {
 
-                        file.SaveAs(Server.MapPath("~\\Filesone\\" + maxId + "_" + i + "." + extension));
+                        file.SaveAs(Server.MapPath("~/Filesone/" + maxId + "_" + i + "." + extension));
 
                     }
                 }
