@@ -132,7 +132,7 @@ namespace Conference.Controllers
 					for (int upload = 0; upload < Request.Files.Count; upload++)
 					{
 						HttpPostedFileBase file1 = Request.Files[upload];
-						file1.SaveAs(Server.MapPath("~\\Filesone\\" + Path.GetFileName(file1.FileName)));
+						file1.SaveAs(Server.MapPath("~/Filesone/" + Path.GetFileName(file1.FileName)));
 					}
 					ViewBag.Done = "Conference is booked.Thankyou for booking.";
 
@@ -162,7 +162,7 @@ namespace Conference.Controllers
 					for (int upload = 0; upload < Request.Files.Count; upload++)
 					{
 						HttpPostedFileBase file1 = Request.Files[upload];
-						file1.SaveAs(Server.MapPath("~\\Filesone\\" + Path.GetFileName(file1.FileName)));
+						file1.SaveAs(Server.MapPath("~/Filesone/" + Path.GetFileName(file1.FileName)));
 					}
 					ViewBag.Done = "Conference is booked.Thankyou for booking.";
 
@@ -301,7 +301,7 @@ namespace Conference.Controllers
 							HttpPostedFileBase file1 = Request.Files[upload];
 							string fileName = Path.GetFileName(file1.FileName);
 							var name = fileName.Split('.');
-							file1.SaveAs(Server.MapPath("~\\Abstracts\\" + cust.Id + fileName + "." + name[1]));
+							file1.SaveAs(Server.MapPath("~/Abstracts/" + cust.Id + fileName + "." + name[1]));
 							abs.AbstractDesc = "file";
 							abs.Title = Title;
 							abs.Category = Category;
