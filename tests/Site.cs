@@ -34,15 +34,17 @@ namespace Conference.Tests
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
             var client = Client();
-            for (var deadline = DateTime.Now.AddMinutes(5); ; Thread.Sleep(1000))
+            for (var deadline = DateTime.Now.AddMinutes(5); DateTime.Now < deadline && !process.HasExited; Thread.Sleep(1000))
             {
                 try
                 {
                     if (client.GetAsync("Home/Index").Result.StatusCode == HttpStatusCode.OK)
                         return;
                 }
-                catch (AggregateException) when (DateTime.Now < deadline && !process.HasExited) { }
+                catch (AggregateException) { }
             }
+            Dispose();
+            throw new InvalidOperationException("The site did not start.");
         }
 
         public HttpClient Client()
