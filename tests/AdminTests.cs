@@ -18,10 +18,6 @@ namespace Conference.Tests
             return client;
         }
 
-        private static long AddBooking(long customer, long hotel, long? package) =>
-            (long)Site.Scalar("INSERT INTO Bookings (CustomerId, RoomId, PackageId, CheckIn, CheckOut) " +
-                "VALUES ($0, $1, $2, '2027-02-01 00:00:00', '2027-02-02 00:00:00') RETURNING Id", customer, hotel, (object)package ?? System.DBNull.Value);
-
         private static long Count(string table, string where, params object[] values) =>
             (long)Site.Scalar($"SELECT count(*) FROM {table} WHERE {where}", values);
 
@@ -70,7 +66,7 @@ namespace Conference.Tests
         {
             var client = Admin();
             long id = Site.AddHotel(Site.Unique("hotel"), "Rome", "Suite", 10, 100);
-            long booking = AddBooking(1, id, null);
+            long booking = Site.AddBooking(1, id, null);
             Assert.Contains($"value=\"{id}\"", client.Get($"Admin/edithoteldetails/{id}").Text());
             string name = Site.Unique("renamed");
             Assert.Equal("/Admin/edithotelform", client.Post("Admin/edithotel", ("Id", id.ToString()), ("HotelName", name), ("Location", "Rome"),
@@ -87,7 +83,7 @@ namespace Conference.Tests
             string name = Site.Unique("cust");
             Assert.Equal("/Admin/loggedin", client.Post("Admin/SaveInDB", ("Name", name), ("Email", "e@x"), ("Password", "pw")).Location());
             long id = (long)Site.Scalar("SELECT Id FROM Customers WHERE Name = $0", name);
-            long booking = AddBooking(id, 1, null);
+            long booking = Site.AddBooking(id, 1, null);
             Assert.Contains(name, client.Get("Admin/editcustomerform").Text());
             Assert.Contains($"value=\"{id}\"", client.Get($"Admin/editcustomerdetails/{id}").Text());
             client.Post("Admin/editcust", ("Id", id.ToString()), ("Name", name), ("Email", "new@x"), ("Password", "pw"));
@@ -103,7 +99,7 @@ namespace Conference.Tests
             string name = Site.Unique("pack");
             Assert.Equal("/Admin/loggedin", client.Post("Admin/addPack", ("PackageName", name), ("HotelName", "h"), ("Description", "d"), ("Price", "5")).Location());
             long id = (long)Site.Scalar("SELECT Id FROM Deals WHERE PackageName = $0", name);
-            long booking = AddBooking(1, 1, id);
+            long booking = Site.AddBooking(1, 1, id);
             Assert.Contains(name, client.Get("Admin/editPackageform").Text());
             Assert.Contains($"value=\"{id}\"", client.Get($"Admin/editPackagedetails/{id}").Text());
             client.Post("Admin/editPackage", ("Id", id.ToString()), ("PackageName", name), ("HotelName", "h"), ("Description", "d"), ("Price", "7"));

@@ -108,7 +108,7 @@ namespace Conference.Tests
         {
             foreach (var action in new[] { "DeleteBooking", "Del" })
             {
-                long booking = (long)Site.Scalar("INSERT INTO Bookings (CustomerId, RoomId, CheckIn, CheckOut) VALUES ($0, 1, '2027-02-01 00:00:00', '2027-02-02 00:00:00') RETURNING Id", id);
+                long booking = Site.AddBooking(id, 1, null);
                 Assert.Contains($"/Customer/DeleteBooking/{booking}", client.Get("Customer/Profile").Text());
                 Assert.Equal("/Customer/Profile", client.Get($"Customer/{action}/{booking}").Location());
                 Assert.Equal(0L, Site.Scalar("SELECT count(*) FROM Bookings WHERE Id = $0", booking));

@@ -69,6 +69,11 @@ namespace Conference.Tests
             (long)Scalar("INSERT INTO Hotels (HotelName, Location, Type, Capacity, Budget, StartingAvailableDate, EndingAvailableDate) " +
                 "VALUES ($0, $1, $2, $3, $4, $5 || ' 00:00:00', $6 || ' 00:00:00') RETURNING Id", name, location, type, capacity, budget, from, until);
 
+        /// <summary>Puts a booking straight into the database; its id.</summary>
+        public static long AddBooking(long customer, long hotel, long? package) =>
+            (long)Scalar("INSERT INTO Bookings (CustomerId, RoomId, PackageId, CheckIn, CheckOut) " +
+                "VALUES ($0, $1, $2, '2027-02-01 00:00:00', '2027-02-02 00:00:00') RETURNING Id", customer, hotel, (object)package ?? DBNull.Value);
+
         public static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
 
         public void Dispose() => process.Kill(entireProcessTree: true);
