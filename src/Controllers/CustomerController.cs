@@ -132,7 +132,7 @@ namespace Conference.Controllers
 					for (int upload = 0; upload < Request.Files.Count; upload++)
 					{
 						HttpPostedFileBase file1 = Request.Files[upload];
-						file1.SaveAs(Server.MapPath("~/Filesone/" + Path.GetFileName(file1.FileName)));
+						file1.SaveAs(Server.MapPath("~/Filesone/" + Guid.NewGuid() + "_" + Path.GetFileName(file1.FileName)));
 					}
 					ViewBag.Done = "Conference is booked.Thankyou for booking.";
 
@@ -162,7 +162,7 @@ namespace Conference.Controllers
 					for (int upload = 0; upload < Request.Files.Count; upload++)
 					{
 						HttpPostedFileBase file1 = Request.Files[upload];
-						file1.SaveAs(Server.MapPath("~/Filesone/" + Path.GetFileName(file1.FileName)));
+						file1.SaveAs(Server.MapPath("~/Filesone/" + Guid.NewGuid() + "_" + Path.GetFileName(file1.FileName)));
 					}
 					ViewBag.Done = "Conference is booked.Thankyou for booking.";
 
@@ -244,7 +244,9 @@ namespace Conference.Controllers
 		{
 			if (Session["user"] != null)
 			{
-				repo.Delete(id);
+				Customer c = (Conference.Models.Customer)HttpContext.Session["user"];
+				if (new RecordsEntities().Bookings.Any(x => x.Id == id && x.CustomerId == c.Id))
+					repo.Delete(id);
 				return RedirectToAction("Profile");
 			}
 			else
@@ -259,7 +261,9 @@ namespace Conference.Controllers
 		{
 			if (Session["user"] != null)
 			{
-				repo.DeleteBook(id);
+				Customer c = (Conference.Models.Customer)HttpContext.Session["user"];
+				if (new RecordsEntities().Bookings.Any(x => x.Id == id && x.CustomerId == c.Id))
+					repo.DeleteBook(id);
 				return RedirectToAction("Profile");
 			}
 			else
@@ -299,9 +303,9 @@ namespace Conference.Controllers
 						for (int upload = 0; upload < Request.Files.Count; upload++)
 						{
 							HttpPostedFileBase file1 = Request.Files[upload];
-							string fileName = Path.GetFileName(file1.FileName);
+							string fileName = Guid.NewGuid() + "_" + Path.GetFileName(file1.FileName);
 							var name = fileName.Split('.');
-							file1.SaveAs(Server.MapPath("~/Abstracts/" + cust.Id + fileName + "." + name[1]));
+							file1.SaveAs(Server.MapPath("~/Abstracts/" + cust.Id + fileName + Path.GetExtension(fileName)));
 							abs.AbstractDesc = "file";
 							abs.Title = Title;
 							abs.Category = Category;
@@ -359,6 +363,7 @@ namespace Conference.Controllers
 			if (Session["user"] != null)
 			{
 				RecordsEntities dcontext = new RecordsEntities();
+				c.Id = ((Conference.Models.Customer)HttpContext.Session["user"]).Id;
 				dcontext.Entry(c).State = System.Data.Entity.EntityState.Modified;
 				try
 				{
