@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using Xunit;
@@ -45,11 +46,11 @@ namespace Conference.Tests
         {
             string name = Site.Unique("hotel");
             long hotel = Site.AddHotel(name, "Rome", "Suite", 10, 100, "2027-01-01", "2027-12-31");
-            string found = client.Get("Customer/SearchForBooking?" + Search(10, 101, "2027-02-01", "2027-02-05")).Text();
+            string found = client.Get("Customer/SearchForBooking?" + Search(10, 101, "2027-02-01", "2027-02-05") + "&Location=Rome&Type=Suite&Wifi=").Text();
             Assert.Contains(name, found);
             Assert.Contains($"/Customer/bookhotel?id={hotel}&amp;sdate=2027-02-01&amp;edate=2027-02-05", found);
             foreach (var query in new[] { Search(11, 101, "2027-02-01", "2027-02-05"), Search(10, 100, "2027-02-01", "2027-02-05"),
-                Search(10, 101, "2026-12-31", "2027-02-05"), Search(10, 101, "2027-02-01", "2028-01-01") })
+                Search(10, 101, "2026-12-31", "2027-02-05"), Search(10, 101, "2027-02-01", "2028-01-01"), Search(10, 101, "2027-02-01", "2027-02-05") + "&Location=Paris" })
                 Assert.DoesNotContain(name, client.Get("Customer/SearchForBooking?" + query).Text());
             string package = Site.Unique("pack");
             Site.Scalar("INSERT INTO Deals (PackageName, HotelName, Price) VALUES ($0, $1, 5)", package, name);
@@ -80,6 +81,15 @@ namespace Conference.Tests
             string page = Book("SaveBooking", ("cid", id.ToString()), ("rid", hotel.ToString()), ("start", "2027-02-01"), ("end", "2027-02-05")).Text();
             Assert.Contains("Conference is booked.Thankyou for booking.", page);
             Assert.Equal(1L, Site.Scalar("SELECT count(*) FROM Bookings WHERE CustomerId = $0 AND RoomId = $1 AND PackageId IS NULL", id, hotel));
+            string file = Site.Unique("agenda") + ".txt";
+            foreach (var content in new[] { "first", "second" })
+            {
+                var form = new MultipartFormDataContent { { new StringContent(id.ToString()), "cid" }, { new StringContent(hotel.ToString()), "rid" },
+                    { new StringContent("2027-02-01"), "start" }, { new StringContent("2027-02-05"), "end" }, { new StringContent(content), "File", file } };
+                Assert.Contains("Conference is booked.", client.PostAsync("Customer/SaveBooking", form).Result.Text());
+            }
+            Assert.Equal(new[] { "first", "second" }, Directory.GetFiles(Path.Combine(Site.Root, "src", "Filesone"), "*" + file).Select(File.ReadAllText).OrderBy(t => t));
+            Assert.DoesNotContain("Conference is booked", Book("SaveBooking", ("cid", id.ToString()), ("rid", "0"), ("start", "2027-02-01"), ("end", "2027-02-05")).Text());
         }
 
         [Fact]
@@ -121,10 +131,15 @@ namespace Conference.Tests
             string title = Site.Unique("title");
             Assert.Equal("/Customer/Abstracts", client.Post("Customer/SaveAbstract", ("Title", title), ("Category", "c"), ("AbstractDesc", "text")).Location());
             long typed = (long)Site.Scalar("SELECT Id FROM Abstracts WHERE Title = $0 AND AbstractDesc = 'text'", title);
-            var form = new MultipartFormDataContent { { new StringContent(title), "Title" }, { new ByteArrayContent(new byte[] { 1 }), "File", "paper.pdf" } };
-            Assert.Equal("/Customer/Abstracts", client.PostAsync("Customer/SaveAbstract", form).Result.Location());
-            Assert.Equal(1L, Site.Scalar("SELECT count(*) FROM Abstracts WHERE Title = $0 AND AbstractDesc = $1", title, id + "paper.pdf"));
-            Assert.True(File.Exists(Path.Combine(Site.Root, "src", "Abstracts", id + "paper.pdf.pdf")));
+            for (int sent = 1; sent <= 2; sent++)
+            {
+                var form = new MultipartFormDataContent { { new StringContent(title), "Title" }, { new ByteArrayContent(new byte[] { 1 }), "File", "paper.pdf" } };
+                Assert.Equal("/Customer/Abstracts", client.PostAsync("Customer/SaveAbstract", form).Result.Location());
+                string desc = (string)Site.Scalar("SELECT AbstractDesc FROM Abstracts WHERE Title = $0 AND AbstractDesc <> 'text' ORDER BY Id DESC", title);
+                Assert.Matches($"^{id}[0-9a-f-]+_paper.pdf$", desc);
+                Assert.True(File.Exists(Path.Combine(Site.Root, "src", "Abstracts", desc + ".pdf")));
+                Assert.Equal((long)sent, Site.Scalar("SELECT count(DISTINCT AbstractDesc) FROM Abstracts WHERE Title = $0 AND AbstractDesc <> 'text'", title));
+            }
             Assert.Equal("/Customer/Abstracts", client.Get($"Customer/deleteAbstract/{typed}").Location());
             Assert.Equal(0L, Site.Scalar("SELECT count(*) FROM Abstracts WHERE Id = $0", typed));
         }

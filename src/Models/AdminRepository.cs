@@ -32,7 +32,7 @@ namespace Conference.Models
             context.SaveChanges(); 
             }
             catch(Exception e)
-            { }
+            { throw; }
         }
         public void SaveInDbPackage(Deal d)
         {
@@ -74,7 +74,7 @@ namespace Conference.Models
                 context.SaveChanges();
             }
             catch (Exception e)
-            { }
+            { throw; }
         }
 
        

@@ -12,7 +12,9 @@ namespace Conference.Models
             RecordsEntities context = new RecordsEntities();
             List<Hotel> h1 = new List<Hotel>();
 
-            List<Hotel> h = context.Hotels.Where(x => x.Capacity>= Capacity).Where(x => x.Budget<Budget).Where(y=>y.StartingAvailableDate<=StartingAvailableDate).Where(y => y.EndingAvailableDate >= EndingAvailableDate).ToList();
+            List<Hotel> h = context.Hotels.Where(x => x.Capacity>= Capacity).Where(x => x.Budget<Budget).Where(y=>y.StartingAvailableDate<=StartingAvailableDate).Where(y => y.EndingAvailableDate >= EndingAvailableDate)
+                .Where(x => string.IsNullOrEmpty(Location) || x.Location == Location).Where(x => string.IsNullOrEmpty(Type) || x.Type == Type).Where(x => string.IsNullOrEmpty(Wifi) || x.Wifi == Wifi)
+                .Where(x => string.IsNullOrEmpty(AirportShuttle) || x.AirportShuttle == AirportShuttle).Where(x => string.IsNullOrEmpty(CityTour) || x.CityTour == CityTour).ToList();
 
             return h;
         }
@@ -57,7 +59,7 @@ namespace Conference.Models
             context.Bookings.Add(booking);
             context.SaveChanges(); }
             catch(Exception e)
-            {}
+            { throw; }
         }
         public void SavePackageBookingrepo(int cid, int pid,int rid,  DateTime start,DateTime end)
         {
@@ -76,6 +78,7 @@ namespace Conference.Models
             }
             catch (Exception e)
             {
+                throw;
             }
         }
         public Abstract editAbstractsrepo(int id)
@@ -108,7 +111,7 @@ namespace Conference.Models
             context.Abstracts.Add(a);
             context.SaveChanges(); }
             catch(Exception e)
-            {  }
+            { throw; }
 
         }
 

@@ -33,7 +33,7 @@ namespace Conference.Models
             context.Customers.Add(c);
             context.SaveChanges(); }
             catch(Exception e)
-            {}
+            { throw; }
         }
 
 
@@ -47,7 +47,7 @@ namespace Conference.Models
 
             context.SaveChanges(); }
             catch(Exception e)
-            { }
+            { throw; }
         }
 
     }
