@@ -304,7 +304,6 @@ namespace Conference.Controllers
 						{
 							HttpPostedFileBase file1 = Request.Files[upload];
 							string fileName = Guid.NewGuid() + "_" + Path.GetFileName(file1.FileName);
-							var name = fileName.Split('.');
 							file1.SaveAs(Server.MapPath("~/Abstracts/" + cust.Id + fileName + Path.GetExtension(fileName)));
 							abs.AbstractDesc = "file";
 							abs.Title = Title;
