@@ -60,7 +60,6 @@ namespace Conference.Controllers
         {
             if (Session["uname"] != null)
             {
-            Hotel ho = new Hotel();
             try
             {
                 RecordsEntities db = new RecordsEntities();
@@ -100,18 +99,12 @@ namespace Conference.Controllers
         public ActionResult LoginValidate(Admin a)
         {
            RecordsEntities obj = new RecordsEntities();
-            Admin ad = new Admin();
             try
             {
-                 ad = obj.Admins.First(x => x.Username.Equals(a.Username));
+                 Admin ad = obj.Admins.First(x => x.Username.Equals(a.Username));
                  if (ad != null && ad.Password == a.Password)
                 {
                     Session["uname"] = ad.Username;                   
-                    string temp = ad.Username;
-                    if (Session.IsNewSession)
-                    {
-                        string csb = Session.SessionID;
-                    }
                     return RedirectToAction("loggedin", "Admin");
                 }
                 else

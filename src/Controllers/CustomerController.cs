@@ -51,8 +51,6 @@ namespace Conference.Controllers
 			if (Session["user"] != null)
 			{
 
-				RecordsEntities dcontext = new RecordsEntities();
-
 				List<Hotel> model = repo.SearchForBookingrepo(Location, Capacity, Budget, StartingAvailableDate, EndingAvailableDate, Type, Wifi, AirportShuttle, CityTour);
 
 				ViewBag.startingcustdate = StartingAvailableDate;
@@ -72,7 +70,6 @@ namespace Conference.Controllers
 			if (Session["user"] != null)
 			{
 				ViewBag.Id = id;
-				RecordsEntities dcontext = new RecordsEntities();
 				Hotel hotels = repo.bookhotelrepo(id, sdate, edate);
 
 				ViewBag.Name = hotels.HotelName;
@@ -293,7 +290,6 @@ namespace Conference.Controllers
 		{
 			if (Session["user"] != null)
 			{
-				RecordsEntities dcontext = new RecordsEntities();
 				Abstract abs = new Abstract();
 				Customer cust = (Conference.Models.Customer)HttpContext.Session["user"];
 				try
@@ -398,13 +394,11 @@ namespace Conference.Controllers
 			{
 
 				RecordsEntities dcontext = new RecordsEntities();
-				List<Deal> ld = new List<Deal>();
 				List<Hotel> model = repo.SearchForBookingrepo(Location, Capacity, Budget, StartingAvailableDate, EndingAvailableDate, Type, Wifi, AirportShuttle, CityTour);
 
 				ViewBag.startingcustdate = StartingAvailableDate;
 				ViewBag.endingcustdate = EndingAvailableDate;
-				ld = dcontext.Deals.ToList();
-				ViewBag.listofdeals = ld;
+				ViewBag.listofdeals = dcontext.Deals.ToList();
 				return View("abvc", model);
 			}
 			else

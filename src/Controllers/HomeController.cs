@@ -9,7 +9,6 @@ namespace Conference.Controllers
 {
     public class HomeController : Controller
     {IHomeRepository rep;
-ICustomerRepository repo1;
 static int count = 0;
         public HomeController(IHomeRepository obj)
         {
@@ -96,12 +95,10 @@ static int count = 0;
         public ActionResult LoginValidate(string name,string Password)
         {
            ViewBag.countone=count;
-            RecordsEntities entity = new RecordsEntities();
-            Customer obj = new Customer();
 
             try
             {
-              obj =   rep.LoginValidaterepo(name,Password);
+              Customer obj = rep.LoginValidaterepo(name,Password);
                 
 
                 if (obj !=null && obj.Password == Password)
@@ -111,10 +108,6 @@ static int count = 0;
                     ViewBag.Login =obj.Id;
                     Session["user"] = obj;
                     Session["uid"] = obj.Id;
-                    if (Session.IsNewSession)
-                    {
-                        var CheckSessionValue = Session.SessionID;
-                    }
                     return RedirectToAction("Booking", "Customer");
 
 
@@ -144,10 +137,6 @@ static int count = 0;
                 C.Password = c.Password;
                 rep.SaveInDBrepo(C);
                 Session["user"] = C;
-                if (Session.IsNewSession)
-                {
-                    var CheckSessionValue = Session.SessionID;
-                }
                 return RedirectToAction("Booking", "Customer");
 
             }

@@ -10,7 +10,6 @@ namespace Conference.Models
         public List<Hotel> SearchForBookingrepo(string Location, int Capacity, int Budget, DateTime StartingAvailableDate, DateTime EndingAvailableDate, string Type, string Wifi, string AirportShuttle, string CityTour)
         {
             RecordsEntities context = new RecordsEntities();
-            List<Hotel> h1 = new List<Hotel>();
 
             List<Hotel> h = context.Hotels.Where(x => x.Capacity>= Capacity).Where(x => x.Budget<Budget).Where(y=>y.StartingAvailableDate<=StartingAvailableDate).Where(y => y.EndingAvailableDate >= EndingAvailableDate)
                 .Where(x => string.IsNullOrEmpty(Location) || x.Location == Location).Where(x => string.IsNullOrEmpty(Type) || x.Type == Type).Where(x => string.IsNullOrEmpty(Wifi) || x.Wifi == Wifi)

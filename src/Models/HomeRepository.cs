@@ -11,9 +11,8 @@ namespace Conference.Models
         public Customer LoginValidaterepo(string name, string Password)
         {
             RecordsEntities context = new RecordsEntities();
-            Customer c = new Customer();
             try
-            { c = context.Customers.First(x => x.Name.Equals(name)); return c; }
+            { return context.Customers.First(x => x.Name.Equals(name)); }
             catch (Exception e)
             {
                 return null;
