@@ -98,10 +98,10 @@ namespace Conference.Controllers
         }
         public ActionResult LoginValidate(Admin a)
         {
-           RecordsEntities obj = new RecordsEntities();
+           RecordsEntities db = new RecordsEntities();
             try
             {
-                 Admin ad = obj.Admins.First(x => x.Username.Equals(a.Username));
+                 Admin ad = db.Admins.First(x => x.Username.Equals(a.Username));
                  if (ad != null && ad.Password == a.Password)
                 {
                     Session["uname"] = ad.Username;                   

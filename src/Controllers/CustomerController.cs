@@ -33,8 +33,8 @@ namespace Conference.Controllers
 			if (Session["user"] != null)
 			{
 				RecordsEntities dcontext = new RecordsEntities();
-				List<string> sla = dcontext.Hotels.Select(x => x.Location).Distinct().ToList();
-				ViewBag.loc = sla;
+				List<string> locations = dcontext.Hotels.Select(x => x.Location).Distinct().ToList();
+				ViewBag.loc = locations;
 				return View();
 			}
 			else
@@ -70,9 +70,9 @@ namespace Conference.Controllers
 			if (Session["user"] != null)
 			{
 				ViewBag.Id = id;
-				Hotel hotels = repo.bookhotelrepo(id, sdate, edate);
+				Hotel hotel = repo.bookhotelrepo(id, sdate, edate);
 
-				ViewBag.Name = hotels.HotelName;
+				ViewBag.Name = hotel.HotelName;
 				ViewBag.start = sdate;
 				ViewBag.end = edate;
 				return View();
@@ -184,10 +184,10 @@ namespace Conference.Controllers
 		{
 			if (Session["user"] != null)
 			{
-				Hotel hotels = repo.Previewrepo(id);
+				Hotel hotel = repo.Previewrepo(id);
 				ViewBag.scustdate = sdate;
 				ViewBag.ecustdate = edate;
-				return View("Preview", hotels);
+				return View("Preview", hotel);
 			}
 			else
 			{
@@ -227,7 +227,7 @@ namespace Conference.Controllers
 				ViewBag.custName = cust.Name;
 				ViewBag.custemail = cust.Email;
 				ViewBag.custpass = cust.Password;
-				return View("dummyone", bookings);
+				return View("Profile", bookings);
 			}
 			else
 			{

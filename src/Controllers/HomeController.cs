@@ -131,12 +131,12 @@ static int count = 0;
         {
             try
             {
-                Customer C = new Customer();
-                C.Name = c.Name;
-                C.Email = c.Email;
-                C.Password = c.Password;
-                rep.SaveInDBrepo(C);
-                Session["user"] = C;
+                Customer customer = new Customer();
+                customer.Name = c.Name;
+                customer.Email = c.Email;
+                customer.Password = c.Password;
+                rep.SaveInDBrepo(customer);
+                Session["user"] = customer;
                 return RedirectToAction("Booking", "Customer");
 
             }

@@ -143,22 +143,22 @@ namespace Conference.Models
         {
             RecordsEntities context = new RecordsEntities();
 
-            List<Deal> hotelist = context.Deals.ToList();
-            return hotelist;
+            List<Deal> deals = context.Deals.ToList();
+            return deals;
         }
         public List<Customer> editcustomerformrepo()
         {
             RecordsEntities context = new RecordsEntities();
 
-            List<Customer> hotelist = context.Customers.ToList();
-            return hotelist;
+            List<Customer> customers = context.Customers.ToList();
+            return customers;
         }
         public Customer editcustomerdetailsrepo(int id)
         {
             RecordsEntities context = new RecordsEntities();
 
-            Customer h = context.Customers.First(it => it.Id == id);
-            return h;
+            Customer c = context.Customers.First(it => it.Id == id);
+            return c;
         }
         public void editcustrepo(Customer c)
         {
@@ -177,8 +177,8 @@ namespace Conference.Models
         {
             RecordsEntities context = new RecordsEntities();
             
-            Deal h = context.Deals.First(it => it.Id == id);
-            return h;
+            Deal d = context.Deals.First(it => it.Id == id);
+            return d;
         }
         public void editPackagerepo(Deal deal)
         {

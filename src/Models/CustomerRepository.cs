@@ -84,14 +84,14 @@ namespace Conference.Models
         {
             RecordsEntities context = new RecordsEntities();
 
-            Abstract h = context.Abstracts.First(it => it.Id == id);
-            return h;
+            Abstract a = context.Abstracts.First(it => it.Id == id);
+            return a;
         }
         public void deleteAbstractrepo(int id)
         {
             RecordsEntities context = new RecordsEntities();
-            Abstract c = context.Abstracts.First(x => x.Id == id);
-            context.Abstracts.Remove(c);
+            Abstract a = context.Abstracts.First(x => x.Id == id);
+            context.Abstracts.Remove(a);
 
            
 
@@ -127,18 +127,18 @@ namespace Conference.Models
         {
             RecordsEntities context = new RecordsEntities();
 
-            Deal h = context.Deals.First(x => x.Id == id);
+            Deal d = context.Deals.First(x => x.Id == id);
 
-            return h;
+            return d;
 
         }
         public Customer Profilerepo(int id)
         {
             RecordsEntities context = new RecordsEntities();
 
-            Customer h = context.Customers.First(x => x.Id == id);
+            Customer c = context.Customers.First(x => x.Id == id);
 
-            return h;
+            return c;
 
         }
         public void Delete(int id)
