@@ -29,8 +29,7 @@ namespace Conference.Models
         Hotel bookPackagerepo(int id, DateTime sdate, DateTime edate);
 
         /// <summary>
-        /// Stands apart from DeleteBook and deleteAbstractrepo, which remove bookings and
-        /// abstracts.
+        /// Removes a booking, as DeleteBook does.
         /// </summary>
         void Delete(int id);
     }

@@ -6,7 +6,7 @@ namespace Conference.Models
     public interface IHomeRepository
     {
         /// <summary>
-        /// Returns the matching customer for these credentials.
+        /// Returns the customer with this name, or null; the caller checks the password.
         /// </summary>
         Customer LoginValidaterepo(string name, string Password);
         void SaveInDBrepo(Customer c);
